@@ -1,0 +1,155 @@
+namespace DaltaVel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Documents;
+    using System.Windows.Ink;
+    using System.Windows.Input;
+    using System.Windows.Media.Animation;
+    using System.Windows.Navigation;
+    using Microsoft.Phone.Controls;
+    using Microsoft.Phone;
+    using Microsoft.Phone.Net.NetworkInformation;
+    using System.Xml.Serialization;
+    using Microsoft.Phone.Scheduler;
+    using Microsoft.Phone.Shell;
+    using Microsoft.Phone.Notification;
+    using System.Runtime.Serialization.Json;
+    using System.IO.IsolatedStorage;
+    using GoogleAds;
+    using System.Windows.Resources;
+    using Microsoft.Phone.Tasks;
+    using System.Windows.Media.Imaging;
+    public partial class Forumarticle : PhoneApplicationPage
+    {
+        // Constructor
+        public Forumarticle()
+        {
+            InitializeComponent();
+        }
+       
+        private string id = string.Empty;
+        App app = Application.Current as App;
+      List<Cinema.ForumComments> obj = new List<Cinema.ForumComments>();
+      private string title = string.Empty; 
+      private string header = string.Empty; 
+      private string imageurl = string.Empty; 
+      private string category = string.Empty; 
+      private string date = string.Empty; 
+      private string commentscount = string.Empty;
+
+      private string thumbtitle = string.Empty;
+        /// <summary>
+        /// Finds the post by matching the query id against the loaded forum list; no match leaves
+        /// every field blank.
+        /// </summary>
+        protected override void OnNavigatedTo(NavigationEventArgs e)
+        {
+            try
+            {
+                this.NavigationContext.QueryString.TryGetValue("id", out this.id).ToString();
+                // The loop has no break, so if ids repeat, the last matching entry wins.
+                for (int i = 0; i < app.lst_Forum.Count(); i++)
+                {
+                      if(app.lst_Forum[i].Id==id)
+                  {
+                      
+                        
+                      // Text and category come from the list entry, not from the query string, so
+                      // this page needs the list to be loaded already.
+                      this.txtTile.Text = app.lst_Forum[i].Category;
+                      this.txtDescription.Text = app.lst_Forum[i].Header;
+                      this.txtHeader.Text = app.lst_Forum[i].Title;
+                      this.txtThumbTitle.Text = app.lst_Forum[i].Thumbtitle;
+                      // A missing or relative AppImage throws here and stops the date from being
+                      // set; the earlier text fields stay filled.
+                      this.img.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(app.lst_Forum[i].AppImage));
+                          System.DateTime date;
+                          date = new System.DateTime();
+                          
+                              // Fulldate is parsed with the device culture and shown as dd-MM-yyyy
+                              // HH:mm:ss, for example 05-03-2014 14:07:09.
+                              date = System.Convert.ToDateTime((app.lst_Forum[i].Fulldate).ToString());
+                              string format = "dd-MM-yyyy HH:mm:ss";
+                              this.txtDate.Text = date.ToString(format);
+
+                  }
+                }
+            }
+            catch (Exception es)
+            {
+                es.Message.ToString();
+            }     
+
+        }
+
+        /// <summary>
+        /// The title field is never assigned on this page, so the share sheet gets an empty message
+        /// and title along with the site link.
+        /// </summary>
+        private void stkTwitter_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        {
+            try
+            {
+                string link = "http://www.daltavel.com";
+                ShareLinkTask shareLinkTask = new ShareLinkTask();
+                shareLinkTask.Message = this.title;
+                shareLinkTask.Title = this.title;
+                shareLinkTask.LinkUri = new Uri(link, UriKind.Absolute);
+                shareLinkTask.Show();
+            }
+            catch (Exception es)
+            {
+                es.Message.ToString();
+            }
+        }
+
+        private void stkEmail_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        {
+            try
+            {
+                string link = "http://www.daltavel.com";
+                ShareLinkTask shareLinkTask = new ShareLinkTask();
+                shareLinkTask.Message = this.title;
+                shareLinkTask.Title = this.title;
+                shareLinkTask.LinkUri = new Uri(link, UriKind.Absolute);
+                shareLinkTask.Show();
+            }
+            catch (Exception es)
+            {
+                es.Message.ToString();
+            }
+        }
+
+        private void stkFacebook_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        {
+            try
+            {
+                string link = "http://www.daltavel.com";
+                ShareLinkTask shareLinkTask = new ShareLinkTask();
+                shareLinkTask.Message = this.title;
+                shareLinkTask.Title = this.title;
+                shareLinkTask.LinkUri = new Uri(link, UriKind.Absolute);
+                shareLinkTask.Show();
+            }
+            catch (Exception es)
+            {
+                es.Message.ToString();
+            }        
+        }
+
+        /// <summary>
+        /// Unlike the file page, no pagename parameter is passed here.
+        /// </summary>
+        private void stkComments_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        {
+            this.NavigationService.Navigate(new Uri("/comments.xaml?id=" + this.id, UriKind.Relative));
+                  
+
+
+        }
+    }
+}

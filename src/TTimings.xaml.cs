@@ -1,0 +1,34 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Navigation;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Shell;
+
+namespace DaltaVel
+{
+    public partial class TTimings : PhoneApplicationPage
+    {
+        private string name = string.Empty;
+        private string holaries = string.Empty;
+        public TTimings()
+        {
+            InitializeComponent();
+        }
+       
+        protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
+        {
+            try
+            {
+                NavigationContext.QueryString.TryGetValue("name", out name);
+                NavigationContext.QueryString.TryGetValue("holaries", out holaries);
+                txtTitle.Text = name;
+                webTheatres.NavigateToString("Horaires : <br><br><br><br>" + holaries);
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+    }
+}

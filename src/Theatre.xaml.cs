@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Navigation;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Shell;
+
+namespace DaltaVel
+{
+    public partial class Theatre : PhoneApplicationPage
+    {
+        private string id = string.Empty;
+        private App app = Application.Current as App;
+        private string name = string.Empty;
+        public Theatre()
+        {
+            InitializeComponent();
+        }
+        List<Cinema.innercinema> obj_Tlist = new List<Cinema.innercinema>();
+        protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
+        {
+            try
+            {
+                NavigationContext.QueryString.TryGetValue("id", out id);
+
+                for (int h = 0; h < app.lst_Cinema_comment.Count(); h++)
+                {
+                    if (app.lst_Cinema_comment[h].Id == id)
+                    {
+                        txtTitle.Text = app.lst_Cinema_comment[h].Title;
+                        name = app.lst_Cinema_comment[h].Title;
+                        for (int kz = 0; kz < app.lst_Cinema_comment[h].cinema_details.Count(); kz++)
+                        {
+                            obj_Tlist.Add(new Cinema.innercinema {Cine_nom = app.lst_Cinema_comment[h].cinema_details[kz].Cine_nom,
+                                     Cine_horaires = app.lst_Cinema_comment[h].cinema_details[kz].Cine_horaires ,
+                             Cinemaid = app.lst_Cinema_comment[h].cinema_details[kz].Cinemaid
+                            });
+                        }
+                    }
+                }
+                lstTheatres.ItemsSource = obj_Tlist;
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
+        private void lstTheatres_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            try
+            {
+                Cinema.innercinema obj = new Cinema.innercinema();
+                obj = lstTheatres.SelectedItem as Cinema.innercinema;
+
+                NavigationService.Navigate(new Uri("/TTimings.xaml?name=" + name + "&holaries="+obj.Cine_horaires, UriKind.Relative));
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+    }
+}
