@@ -1,10 +1,7 @@
 namespace DaltaVel
 {
-    using GoogleAds;
     using Microsoft.Phone;
     using Microsoft.Phone.Controls;
-    using Microsoft.Phone.Notification;
-    using Microsoft.Phone.Scheduler;
     using Microsoft.Phone.Shell;
     using Microsoft.Phone.Tasks;
     using System;
@@ -12,9 +9,7 @@ namespace DaltaVel
     using System.Runtime.Serialization.Json;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
     using System.Windows.Input;
-    using System.Windows.Media.Animation;
     using System.Windows.Navigation;
     using WindowsPhonePostClient;
 

@@ -5,22 +5,14 @@ namespace DaltaVel
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Documents;
-    using System.Windows.Ink;
     using System.Windows.Input;
-    using System.Windows.Media.Animation;
     using System.Windows.Navigation;
     using Microsoft.Phone.Controls;
     using Microsoft.Phone;
-    using Microsoft.Phone.Net.NetworkInformation;
     using System.Xml.Serialization;
-    using Microsoft.Phone.Scheduler;
     using Microsoft.Phone.Shell;
-    using Microsoft.Phone.Notification;
     using System.Runtime.Serialization.Json;
     using System.IO.IsolatedStorage;
-    using GoogleAds;
-    using System.Windows.Resources;
     using Microsoft.Phone.Tasks;
     using System.Windows.Media.Imaging;
     public partial class Forumarticle : PhoneApplicationPage

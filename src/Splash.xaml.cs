@@ -4,8 +4,6 @@ namespace DaltaVel
     using System.Threading.Tasks;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
-	using System.Windows.Media.Animation;
 	using System.Windows.Navigation;
 	using Microsoft.Phone.Controls;
 	using Microsoft.Phone.Shell;

@@ -4,17 +4,12 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.IO.IsolatedStorage;
-using Microsoft.Phone.Net.NetworkInformation;
 using System.Text.RegularExpressions;
-using Homepageclass;
+using static DaltaVel.Homepageclass;
 using WindowsPhonePostClient;
 using System.Text;
-using Telerik.Windows.Controls;
 
 
 namespace DaltaVel

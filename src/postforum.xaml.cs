@@ -4,16 +4,12 @@ namespace DaltaVel
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Documents;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using System.Windows.Navigation;
     using Microsoft.Phone.Controls;
     using Microsoft.Phone.Shell;
     using DaltaVel.Resources;
     using System.IO.IsolatedStorage;
     using System.Net.NetworkInformation;
-    using System.Windows.Resources;
     using System.Text.RegularExpressions;
     using System.Text;
 
