@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.IsolatedStorage;
+using System.Threading;
 using System.Windows;
 using DaltaVel;
 using PhoneHost;
@@ -18,6 +19,12 @@ namespace DaltaVel.Tests
     {
         private readonly TextWriter console = Console.Out;
         private readonly StringWriter output = new StringWriter();
+
+        static Phone()
+        {
+            // The test runner holds pool threads; the app's timers and replies need free ones.
+            ThreadPool.SetMinThreads(16, 16);
+        }
 
         public Phone()
         {
