@@ -69,7 +69,7 @@ namespace DaltaVel.Tests
                 phone.Do("wait 1500");
                 Assert.DoesNotContain("/MainPage.xaml", phone.Printed);
                 phone.Do("wait 1000");
-                Assert.Contains("/MainPage.xaml", phone.Printed);
+                Assert.Contains("Navigated: /MainPage.xaml", phone.Printed);
             }
         }
     }
