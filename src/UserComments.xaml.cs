@@ -199,7 +199,7 @@ namespace DaltaVel
                     {
                         string result = e.Result;
                         
-                        if (result == "0 Ce nom d'utilisateur est r\uFFFDserv\uFFFD ou incorrect. Connectez-vous s'il s'agit du votre.")
+                        if (result == "0 Ce nom d'utilisateur est réservé ou incorrect. Connectez-vous s'il s'agit du votre.")
                         {
                             popLogins.IsOpen = true;
 
@@ -244,7 +244,7 @@ namespace DaltaVel
                     {
                         string result = e.Result;
                         
-                        if (result == "0 Ce nom d'utilisateur est r\uFFFDserv\uFFFD ou incorrect. Connectez-vous s'il s'agit du votre.")
+                        if (result == "0 Ce nom d'utilisateur est réservé ou incorrect. Connectez-vous s'il s'agit du votre.")
                         {
                             popLogins.IsOpen = true;
 

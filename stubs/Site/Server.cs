@@ -2,8 +2,10 @@
 // loopback that keeps the site's content in memory, loaded from a data file (site.xml beside it by
 // default), and answers the URLs that DaltaVel calls, doing the work on that content.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -14,12 +16,15 @@ namespace Site
 {
     public sealed class Server : IDisposable
     {
+        private const string Reserved = "0 Ce nom d'utilisateur est réservé ou incorrect. Connectez-vous s'il s'agit du votre.";
         private readonly XElement content;
         private readonly HttpListener listener = new HttpListener();
 
         public Server(string dataFile, string url)
         {
             content = XElement.Load(dataFile);
+            if (content.Element("accounts") == null)
+                content.Add(new XElement("accounts"));
             listener.Prefixes.Add(url);
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
@@ -66,7 +71,7 @@ namespace Site
                             answer = Answer(context.Request.Url.AbsolutePath, form);
                         context.Response.StatusCode = answer == null ? 404 : 200;
                     }
-                    catch (ArgumentException e)
+                    catch (Exception e)
                     {
                         answer = e.Message;
                         context.Response.StatusCode = 400;
@@ -81,7 +86,7 @@ namespace Site
 
         /// <summary>
         /// The answer to one request, null for a URL the site does not have; a request that the
-        /// site refuses throws ArgumentException.
+        /// site refuses throws.
         /// </summary>
         private string Answer(string path, NameValueCollection form)
         {
@@ -92,9 +97,95 @@ namespace Site
                 case "/win8/forum":
                 case "/win8/cinema":
                     return new XElement("daltavel", content.Element(path.Substring(6)).Elements()).ToString();
+                case "/win8/register":
+                    if (string.IsNullOrEmpty(form["username"]) || Account("username", form["username"]) != null)
+                        return Reserved;
+                    string accountId = NewId(content.Element("accounts").Elements());
+                    content.Element("accounts").Add(new XElement("account", new XElement("id", accountId), new XElement("username", form["username"]),
+                        new XElement("email", form["email"]), new XElement("password", Decode(form["password"]))));
+                    return accountId;
+                case "/win8/login":
+                    XElement account = Account("username", form["login"]);
+                    string password = Decode(form["password"]);
+                    return account != null && password.Length > 2 && password.Substring(2) == (string)account.Element("password")
+                        ? (string)account.Element("id") : "ko";
+                case "/win8/comment":
+                    return Comment(form);
+                case "/win8/post_forum":
+                    string author = Author(form);
+                    if (author == null)
+                        return Reserved;
+                    string threadId = NewId(Items());
+                    content.Element("forum").AddFirst(new XElement("item", new XElement("id", threadId), new XElement("title", form["title"]),
+                        new XElement("header", form["content"]), new XElement("text", form["content"]), new XElement("date", Now),
+                        new XElement("fulldate", Now), new XElement("category", "Forum"), new XElement("appimage", "http://www.daltavel.example/images/forum.jpg"),
+                        new XElement("thumbtitle", author), new XElement("commentscount", 0), new XElement("forum_comments")));
+                    return threadId;
                 default:
                     return null;
             }
+        }
+
+        private static string Now
+        {
+            get { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
+        }
+
+        /// <summary>
+        /// The home articles, files and forum threads, whose ids are unique together.
+        /// </summary>
+        private IEnumerable<XElement> Items()
+        {
+            return content.Elements("home").Concat(content.Elements("files")).Concat(content.Elements("forum")).Elements("item");
+        }
+
+        private static string NewId(IEnumerable<XElement> elements)
+        {
+            return (elements.Select(element => (int)element.Element("id")).DefaultIfEmpty(0).Max() + 1).ToString();
+        }
+
+        private static string Decode(string base64)
+        {
+            return Encoding.UTF8.GetString(Convert.FromBase64String(base64 ?? ""));
+        }
+
+        private XElement Account(string element, string value)
+        {
+            return content.Element("accounts").Elements("account").FirstOrDefault(account => (string)account.Element(element) == value);
+        }
+
+        /// <summary>
+        /// Who a post goes under: the account of a known account_id, else the name given, unless an
+        /// account has that name (null).
+        /// </summary>
+        private string Author(NameValueCollection form)
+        {
+            XElement account = Account("id", form["account_id"]);
+            if (account != null)
+                return (string)account.Element("username");
+            return Account("username", form["name"]) == null ? form["name"] : null;
+        }
+
+        /// <summary>
+        /// Adds a comment, dated now, to the home article, file or forum thread with that id, and
+        /// counts it.
+        /// </summary>
+        private string Comment(NameValueCollection form)
+        {
+            string author = Author(form);
+            if (author == null)
+                return Reserved;
+            XElement item = Items().First(i => (string)i.Element("id") == form["id"]);
+            bool forum = item.Parent.Name == "forum";
+            string list = forum ? "forum_comments" : "home_comments";
+            string count = forum ? "commentscount" : "comments";
+            if (item.Element(list) == null)
+                item.Add(new XElement(list));
+            string id = (item.Element(list).Elements().Count() + 1).ToString();
+            item.Element(list).Add(new XElement("comment", new XElement("comment_id", id), new XElement("comment_name", author),
+                new XElement("comment_date", Now), new XElement("comment_text", form["text"])));
+            item.SetElementValue(count, ((int?)item.Element(count) ?? 0) + 1);
+            return id;
         }
     }
 }
