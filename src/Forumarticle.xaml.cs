@@ -55,6 +55,7 @@ namespace DaltaVel
                       this.txtTile.Text = app.lst_Forum[i].Category;
                       this.txtDescription.Text = app.lst_Forum[i].Header;
                       this.txtHeader.Text = app.lst_Forum[i].Title;
+                      this.title = app.lst_Forum[i].Title;
                       this.txtThumbTitle.Text = app.lst_Forum[i].Thumbtitle;
                       // A missing or relative AppImage throws here and stops the date from being
                       // set; the earlier text fields stay filled.
@@ -79,7 +80,7 @@ namespace DaltaVel
         }
 
         /// <summary>
-        /// The title field is never assigned on this page, so the share sheet gets an empty message
+        /// The share sheet gets the thread's title, set where the page fills txtHeader, as message
         /// and title along with the site link.
         /// </summary>
         private void stkTwitter_Tap(object sender, System.Windows.Input.GestureEventArgs e)

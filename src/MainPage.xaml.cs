@@ -235,5 +235,10 @@ namespace DaltaVel
                 NavigationService.Navigate(new Uri("/CinemaDetail.xaml" + Query("id", item.Id), UriKind.Relative));
             }
         }
+
+        void stkSocial_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/Socail.xaml", UriKind.Relative));
+        }
     }
 }

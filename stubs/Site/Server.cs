@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -121,6 +122,21 @@ namespace Site
                         new XElement("fulldate", Now), new XElement("category", "Forum"), new XElement("appimage", "http://www.daltavel.example/images/forum.jpg"),
                         new XElement("thumbtitle", author), new XElement("commentscount", 0), new XElement("forum_comments")));
                     return threadId;
+                case "/win8/poll_answer":
+                    XElement poll = new XElement(content.Element("poll"));
+                    double total = poll.Descendants("reponse").Sum(reponse => (int?)reponse.Attribute("votes") ?? 0);
+                    foreach (XElement reponse in poll.Descendants("reponse"))
+                    {
+                        double votes = (int?)reponse.Attribute("votes") ?? 0;
+                        reponse.SetAttributeValue("votes", null);
+                        reponse.Add(new XElement("reponse_resultat", (total == 0 ? 0 : votes * 100 / total).ToString(CultureInfo.InvariantCulture)));
+                    }
+                    return new XElement("daltavel", poll).ToString();
+                case "/polls.php":
+                    XElement vote = content.Elements("poll").Where(p => form["action"] == "add_answer" && (string)p.Element("id") == form["poll_id"])
+                        .Elements("reponses").Elements("reponse").First(reponse => (string)reponse.Element("reponse_id") == form["answer"]);
+                    vote.SetAttributeValue("votes", ((int?)vote.Attribute("votes") ?? 0) + 1);
+                    return "ok";
                 default:
                     return null;
             }
