@@ -11,19 +11,17 @@ using Microsoft.Phone.Shell;
 
 namespace System.Windows.Navigation
 {
-    public enum NavigationMode { New, Back, Forward, Refresh, Reset }
+    public enum NavigationMode { New, Back, Refresh, Reset }
 
     public class NavigationEventArgs : EventArgs
     {
-        internal NavigationEventArgs(Uri uri, object content, NavigationMode mode)
+        internal NavigationEventArgs(Uri uri, NavigationMode mode)
         {
             Uri = uri;
-            Content = content;
             NavigationMode = mode;
         }
 
         public Uri Uri { get; }
-        public object Content { get; }
         public NavigationMode NavigationMode { get; }
     }
 
@@ -35,7 +33,6 @@ namespace System.Windows.Navigation
         }
 
         public Uri Uri { get; }
-        public bool Handled { get; set; }
     }
 
     public sealed class JournalEntry
@@ -154,7 +151,7 @@ namespace Microsoft.Phone.Controls
         {
             this.source = source;
             Content = page;
-            var e = new NavigationEventArgs(source, page, mode);
+            var e = new NavigationEventArgs(source, mode);
             Navigated?.Invoke(this, e);
             page.NavigatedTo(e);
         }

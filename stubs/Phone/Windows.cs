@@ -47,13 +47,6 @@ namespace System.Windows
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled)
-        {
-            ExceptionObject = ex;
-            Handled = handled;
-        }
-
-        public Exception ExceptionObject { get; set; }
         public bool Handled { get; set; }
     }
 
@@ -61,9 +54,9 @@ namespace System.Windows
 
     public enum FlowDirection { LeftToRight, RightToLeft }
 
-    public enum MessageBoxButton { OK, OKCancel }
+    public enum MessageBoxButton { OK }
 
-    public enum MessageBoxResult { None, OK, Cancel }
+    public enum MessageBoxResult { OK }
 
     public class RoutedEventArgs : EventArgs
     {
@@ -165,9 +158,9 @@ namespace System.Windows.Threading
             {
                 action();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var args = new ApplicationUnhandledExceptionEventArgs(e, false);
+                var args = new ApplicationUnhandledExceptionEventArgs();
                 Application.Current?.OnUnhandledException(args);
                 if (!args.Handled)
                     throw;
@@ -180,11 +173,9 @@ namespace System.Windows.Markup
 {
     public sealed class XmlLanguage
     {
-        public string IetfLanguageTag { get; private set; }
-
         public static XmlLanguage GetLanguage(string ietfLanguageTag)
         {
-            return new XmlLanguage { IetfLanguageTag = ietfLanguageTag };
+            return new XmlLanguage();
         }
     }
 
