@@ -124,11 +124,11 @@ namespace PhoneHost
                     return false;
                 default:
                     Console.WriteLine("Commandes : show, tap X, click X, type X TEXTE, check X, select X N, back, wait MS, quit");
-                    break;
+                    return true;
             }
             if (action != null)
                 UiThread.Invoke(action);
-            else if (words[0] != "show" && words[0] != "wait" && words[0] != "back")
+            else if (words[0] != "show" && words[0] != "wait")
                 Console.WriteLine("Introuvable : " + line);
             UiThread.Run(0);
             return true;
