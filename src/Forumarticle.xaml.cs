@@ -139,7 +139,7 @@ namespace DaltaVel
         /// </summary>
         private void stkComments_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
-            this.NavigationService.Navigate(new Uri("/comments.xaml?id=" + this.id, UriKind.Relative));
+            this.NavigationService.Navigate(new Uri("/UserComments.xaml?id=" + this.id, UriKind.Relative));
                   
 
 

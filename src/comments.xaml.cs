@@ -339,7 +339,7 @@ string plainText)
             {
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("username", txtUserName.Text);
-                string password = "a5" + txtPasswor.Password;
+                string password = txtPasswor.Password;
                 string encriptedpassowrd = Base64Encode(password);
                 dic.Add("email", txtEmail.Text);
                 dic.Add("password", encriptedpassowrd);

@@ -68,6 +68,12 @@ namespace DaltaVel.Tests
                 phone.Do("click Déconnexion");
                 Assert.Contains("[popup poplogout]", phone.Show());
                 Assert.Equal("test", App.appSettingsGuid["accoutid"]);
+
+                phone.Do("click BtnLogoutNew", "back", "tap Commentaires", "type txtComment Trois",
+                    "click Envoyer", "type txtNickName Zoé", "click Valider", "wait 500", "click Se connecter",
+                    "type txtPasswordPassword motdepasse", "click Connexion", "wait 500");
+                Assert.Contains("[popup popSecond]", phone.Show());
+                Assert.Equal("6", App.appSettingsGuid["accoutid"]);
             }
         }
 

@@ -72,6 +72,9 @@ namespace DaltaVel.Tests
                 Assert.Contains("txtHeader: Sujet un", article);
                 Assert.Contains("txtDescription: Question du sujet", article);
                 Assert.Contains("txtDate: 10-01-2026 18:00:00", article);
+
+                phone.Do("tap Commentaires");
+                Assert.Contains("[0] Déposé par :  Eva  le 11 01 2026  08:30:00 | Réponse récente", phone.Show());
             }
         }
 
