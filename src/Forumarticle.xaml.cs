@@ -135,7 +135,7 @@ namespace DaltaVel
         }
 
         /// <summary>
-        /// Unlike the file page, no pagename parameter is passed here.
+        /// The thread's comments are on the forum's comments page, UserComments.
         /// </summary>
         private void stkComments_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
