@@ -17,7 +17,7 @@ namespace DaltaVel
 {
     public partial class UserComments : PhoneApplicationPage
     {
-        private Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        private Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         private string id = string.Empty;
         private App app = Application.Current as App;
 
@@ -112,7 +112,7 @@ namespace DaltaVel
                 }
 
             };
-            client.DownloadStringAsync(new Uri(" http://www.citymagazine.example/win8/register"));
+            client.DownloadStringAsync(new Uri(" https://www.citymagazine.example/win8/register"));
 
         }
         public static string Base64Encode(string plainText)
@@ -161,7 +161,7 @@ namespace DaltaVel
                 }
 
             };
-            client.DownloadStringAsync(new Uri("http://www.citymagazine.example/win8/login"));
+            client.DownloadStringAsync(new Uri("https://www.citymagazine.example/win8/login"));
 
         }
 
@@ -370,7 +370,7 @@ namespace DaltaVel
 
         private void btnRegister_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            popNickName.Visibility = System.Windows.Visibility.Collapsed;
+            popNickName.IsOpen = false;
             if (regex.Match(txtEmail.Text.Trim()).Success)
             {
 

@@ -16,7 +16,7 @@ namespace DaltaVel
 {
     public partial class comments : PhoneApplicationPage
     {
-        Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         string id = string.Empty;
         string pagename = string.Empty;
         App app = Application.Current as App;
@@ -52,6 +52,7 @@ namespace DaltaVel
             {
                 NavigationContext.QueryString.TryGetValue("id", out id);
                 NavigationContext.QueryString.TryGetValue("pagename", out pagename);
+                obj_comments.Clear();
 
 
            
@@ -371,7 +372,7 @@ string plainText)
                             App.appSettingsGuid.Save();
                             btnCamcelRegister.Click += btnCamcelRegister_Click;
                             popRigister.Visibility = Visibility.Collapsed;
-                            popNickName.Visibility = Visibility.Collapsed;
+                            popNickName.IsOpen = false;
                             btnLogout.Visibility = Visibility.Visible;
                             txtComment.Text = "";
                             popAlert.IsOpen = true;
@@ -402,7 +403,7 @@ string plainText)
 
         void btnRegister_Click(object sender, RoutedEventArgs e)
         {
-            popNickName.Visibility = Visibility.Collapsed;
+            popNickName.IsOpen = false;
           
             if (regex.Match(txtEmail.Text.Trim()).Success)
             {

@@ -18,7 +18,7 @@ namespace DaltaVel
         App app = App.Current as App;
         List<Homepageclass.HomeComments> obj_comments = new List<Homepageclass.HomeComments>();
         string id = string.Empty;
-        Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         public postforum()
         {
             InitializeComponent();
@@ -92,7 +92,7 @@ namespace DaltaVel
                 }   
 
             });
-            request.DownloadStringAsync(new Uri("http://www.daltavel.example/win8/login", UriKind.Absolute));
+            request.DownloadStringAsync(new Uri("https://www.daltavel.example/win8/login", UriKind.Absolute));
         }
         #endregion
 
@@ -136,17 +136,20 @@ namespace DaltaVel
                 WindowsPhonePostClient.PostClient request = new WindowsPhonePostClient.PostClient(postParameters);
                 request.DownloadStringCompleted += new WindowsPhonePostClient.PostClient.DownloadStringCompletedHandler((sender, e) =>
                 {
-                    string result = e.Result;
-                    
-                    if (result == "0 Ce nom d'utilisateur est réservé ou incorrect. Connectez-vous s'il s'agit du votre.")
+                    if (e.Error == null)
                     {
-                        popLogins.IsOpen = true;
-                        popNickName.IsOpen = false;
-                    }
-                    else 
-                    { 
-                        popSubmit.IsOpen = true;
-                        popNickName.IsOpen = false;
+                        string result = e.Result;
+                    
+                        if (result == "0 Ce nom d'utilisateur est réservé ou incorrect. Connectez-vous s'il s'agit du votre.")
+                        {
+                            popLogins.IsOpen = true;
+                            popNickName.IsOpen = false;
+                        }
+                        else 
+                        { 
+                            popSubmit.IsOpen = true;
+                            popNickName.IsOpen = false;
+                        }
                     }
                 });
                 request.DownloadStringAsync(new Uri("http://www.daltavel.example/win8/post_forum", UriKind.Absolute));
@@ -261,7 +264,7 @@ namespace DaltaVel
                     }
                 }
             });
-            request.DownloadStringAsync(new Uri(" http://www.daltavel.example/win8/register", UriKind.Absolute));
+            request.DownloadStringAsync(new Uri(" https://www.daltavel.example/win8/register", UriKind.Absolute));
         }
 
 
@@ -270,7 +273,7 @@ namespace DaltaVel
         #region Register
         private void btnRegister_Click(object sender, RoutedEventArgs e)
         {
-            popNickName.Visibility = System.Windows.Visibility.Collapsed;
+            popNickName.IsOpen = false;
             if (regex.Match(txtEmail.Text.Trim()).Success)
             {
                 userregister();

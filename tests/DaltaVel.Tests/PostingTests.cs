@@ -96,6 +96,9 @@ namespace DaltaVel.Tests
                 phone.Do("click Se connecter", "type txtUsernamePassword Alice", "type txtPasswordPassword faux", "click Connexion", "wait 500");
                 Assert.Contains("[popup popLoginFailed]", phone.Show());
                 Assert.Equal("test", App.appSettingsGuid["accoutid"]);
+
+                phone.Do("click btnFermerloginfailed", "click Envoyer");
+                Assert.Contains("[popup popNickName]", phone.Show());
             }
         }
 
@@ -138,6 +141,11 @@ namespace DaltaVel.Tests
                 string article = phone.Show();
                 Assert.Contains("txtHeader: Nouveau", article);
                 Assert.Contains("txtThumbTitle: Alice", article);
+
+                phone.SiteDown();
+                phone.Do("back", "tap imgRefresh", "type txtTitle Hors ligne", "type txtSubject Texte", "click Envoyer",
+                    "type txtNickName Zoé", "click Valider", "wait 500");
+                Assert.Contains("[popup popNickName]", phone.Show());
             }
         }
 
@@ -153,7 +161,7 @@ namespace DaltaVel.Tests
                 phone.Do("click OK", "type txtSubject Le texte", "click Envoyer", "type txtNickName Zoé", "click Valider", "wait 500");
                 Assert.Contains("[popup popSubmit]", phone.Show());
 
-                phone.Do("click Créer un compte", "type txtEmail zoe@test.fr", "type txtPasswor pw", "click S'inscrire", "wait 500");
+                phone.Do("click Créer un compte", "type txtEmail zoe@test.info", "type txtPasswor pw", "click S'inscrire", "wait 500");
                 Assert.Contains("[popup popAlert]", phone.Show());
                 Assert.Equal("6", App.appSettingsGuid["accoutid"]);
 
