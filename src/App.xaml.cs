@@ -110,6 +110,13 @@ public App()
         // This code will not execute when the application is first launched
         private void Application_Activated(object sender, ActivatedEventArgs e)
         {
+            // After a tombstone the process starts anew without Launching: read the cached lists back.
+            if (!e.IsApplicationInstancePreserved)
+            {
+                loadfile();
+                LoadForum();
+                LoadHome();
+            }
         }
 
         // Code to execute when the application is deactivated (sent to background)
@@ -196,7 +203,8 @@ public App()
         }
 
         /// <summary>
-        /// Restores datafiles from file.dat; runs only at launch, not when the app is reactivated.
+        /// Restores datafiles from file.dat; runs at launch and when the app is reactivated after a
+        /// tombstone.
         /// </summary>
         private void loadfile()
         {

@@ -149,22 +149,22 @@ namespace DaltaVel
 
         private void Opt1_Checked(object sender, RoutedEventArgs e)
         {
-            answerid = Opt1.Tag.ToString();
+            answerid = Convert.ToString(Opt1.Tag);
         }
 
         private void Opt2_Checked(object sender, RoutedEventArgs e)
         {
-            answerid = Opt2.Tag.ToString();
+            answerid = Convert.ToString(Opt2.Tag);
         }
 
         private void Opt3_Checked(object sender, RoutedEventArgs e)
         {
-            answerid = Opt3.Tag.ToString();
+            answerid = Convert.ToString(Opt3.Tag);
         }
 
         private void Opt4_Checked(object sender, RoutedEventArgs e)
         {
-            answerid = Opt4.Tag.ToString();
+            answerid = Convert.ToString(Opt4.Tag);
         }
 
         private void btnVote_Click(object sender, RoutedEventArgs e)

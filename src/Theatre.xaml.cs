@@ -24,6 +24,7 @@ namespace DaltaVel
             try
             {
                 NavigationContext.QueryString.TryGetValue("id", out id);
+                obj_Tlist.Clear();
 
                 for (int h = 0; h < app.lst_Cinema_comment.Count(); h++)
                 {
@@ -54,8 +55,11 @@ namespace DaltaVel
             {
                 Cinema.innercinema obj = new Cinema.innercinema();
                 obj = lstTheatres.SelectedItem as Cinema.innercinema;
+                if (obj == null)
+                    return;
+                lstTheatres.SelectedItem = null;
 
-                NavigationService.Navigate(new Uri("/TTimings.xaml?name=" + name + "&holaries="+obj.Cine_horaires, UriKind.Relative));
+                NavigationService.Navigate(new Uri("/TTimings.xaml?name=" + Uri.EscapeDataString(name ?? string.Empty) + "&holaries=" + Uri.EscapeDataString(obj.Cine_horaires ?? string.Empty), UriKind.Relative));
             }
             catch (Exception ex)
             {

@@ -20,6 +20,7 @@ namespace Microsoft.Phone.Shell
 
     public class ActivatedEventArgs : EventArgs
     {
+        public bool IsApplicationInstancePreserved { get; }
     }
 
     public class DeactivatedEventArgs : EventArgs

@@ -98,7 +98,12 @@ namespace DaltaVel.Tests
                 phone.Do("select lstTheatres 1");
                 string timings = phone.Show();
                 Assert.Contains("txtTitle: Film un", timings);
-                Assert.Contains("18h00, 21h00", timings);
+                Assert.Contains("18h00, 21h00 & 23h00", timings);
+
+                phone.Do("back");
+                Assert.DoesNotContain("[2]", phone.Show());
+                phone.Do("select lstTheatres 1");
+                Assert.StartsWith("DaltaVel.TTimings", phone.Show());
             }
         }
 

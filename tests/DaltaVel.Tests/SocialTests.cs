@@ -29,6 +29,10 @@ namespace DaltaVel.Tests
                 Assert.Contains("txt1: 0 % : Oui", results);
                 Assert.Contains("txt3: 100% : Peut-être", results);
                 Assert.Contains("Opt3: 100", results);
+
+                phone.SiteDown();
+                phone.Do("back", "back", "tap Sondage", "wait 500", "check Opt1a");
+                Assert.StartsWith("DaltaVel.Poll", phone.Show());
             }
         }
 
