@@ -26,7 +26,7 @@ namespace DaltaVel
         /// Filled elsewhere; CinemaDetail looks up films here by Id, so an empty list leaves the
         /// detail page blank.
         /// </summary>
-        public ObservableCollection<Cinema.CinemaClass> lst_Cinema_comment = new ObservableCollection<Cinema.CinemaClass>();
+        public ObservableCollection<Cinema.CinemaClass> lst_Cinema = new ObservableCollection<Cinema.CinemaClass>();
         public ObservableCollection<Cinema.Person_Files> lst_Forum = new ObservableCollection<Cinema.Person_Files>();
         public ObservableCollection<Homepageclass.Person> lst_Home = new ObservableCollection<Homepageclass.Person>();
         public ObservableCollection<Homepageclass.Person> lst_files = new ObservableCollection<Homepageclass.Person>();

@@ -32,31 +32,31 @@ namespace DaltaVel
                 NavigationContext.QueryString.TryGetValue("id", out id);
                 // Scans the whole list; if ids repeat, the last match wins because later matches
                 // overwrite the fields.
-                for (int i = 0; i < app.lst_Cinema_comment.Count(); i++)
+                for (int i = 0; i < app.lst_Cinema.Count(); i++)
                 {
-                    if (id == app.lst_Cinema_comment[i].Id)
+                    if (id == app.lst_Cinema[i].Id)
                     {
                         // txtActors and txtDuration are set here and then overwritten below with
                         // Acteur and Duree.
-                        txtActors.Text = app.lst_Cinema_comment[i].Category;
-                        txtDate.Text = app.lst_Cinema_comment[i].Date;
-                        txtDuration.Text = app.lst_Cinema_comment[i].Category;
-                        txtSynop.Text = app.lst_Cinema_comment[i].Fulltext;
+                        txtActors.Text = app.lst_Cinema[i].Category;
+                        txtDate.Text = app.lst_Cinema[i].Date;
+                        txtDuration.Text = app.lst_Cinema[i].Category;
+                        txtSynop.Text = app.lst_Cinema[i].Fulltext;
 
                         BitmapImage imgg = new BitmapImage();
                         // A null or relative AppImage throws here, which sends control to the
                         // catch below and leaves later fields unset.
-                        imgg.UriSource = new Uri(app.lst_Cinema_comment[i].AppImage);
+                        imgg.UriSource = new Uri(app.lst_Cinema[i].AppImage);
                         img.Source = imgg;
 
-                        txtDistri.Text = app.lst_Cinema_comment[i].Distributeur;
-                        txtDuration.Text = app.lst_Cinema_comment[i].Duree;
-                        txtActors.Text = app.lst_Cinema_comment[i].Acteur;
-                        txtTitle.Text = app.lst_Cinema_comment[i].Title;
-                        txtGenre.Text = app.lst_Cinema_comment[i].Genres;
-                        txtRea.Text = app.lst_Cinema_comment[i].Realisateur;
-                        synposis = app.lst_Cinema_comment[i].Fulltext;
-                        tirle = app.lst_Cinema_comment[i].Title;
+                        txtDistri.Text = app.lst_Cinema[i].Distributeur;
+                        txtDuration.Text = app.lst_Cinema[i].Duree;
+                        txtActors.Text = app.lst_Cinema[i].Acteur;
+                        txtTitle.Text = app.lst_Cinema[i].Title;
+                        txtGenre.Text = app.lst_Cinema[i].Genres;
+                        txtRea.Text = app.lst_Cinema[i].Realisateur;
+                        synposis = app.lst_Cinema[i].Fulltext;
+                        tirle = app.lst_Cinema[i].Title;
                     }
                 }
             }

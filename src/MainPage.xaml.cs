@@ -34,7 +34,7 @@ namespace DaltaVel
                 lstHome.ItemsSource = app.lst_Home;
                 lstFiles.ItemsSource = app.lst_files;
                 lstForum.ItemsSource = app.lst_Forum;
-                lstCinema.ItemsSource = app.lst_Cinema_comment;
+                lstCinema.ItemsSource = app.lst_Cinema;
 
                 foreach (string feed in new[] { "home", "files", "forum", "cinema" })
                 {
@@ -99,7 +99,7 @@ namespace DaltaVel
                         app.saveforum();
                         break;
                     case "cinema":
-                        Fill(app.lst_Cinema_comment, from query in xmlfeed.Elements("daltavel").Elements("item")
+                        Fill(app.lst_Cinema, from query in xmlfeed.Elements("daltavel").Elements("item")
                                                      select new Cinema.CinemaClass
                                                      {
                                                          Id = (string)query.Element("id"),

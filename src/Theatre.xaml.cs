@@ -26,17 +26,17 @@ namespace DaltaVel
                 NavigationContext.QueryString.TryGetValue("id", out id);
                 obj_Tlist.Clear();
 
-                for (int h = 0; h < app.lst_Cinema_comment.Count(); h++)
+                for (int h = 0; h < app.lst_Cinema.Count(); h++)
                 {
-                    if (app.lst_Cinema_comment[h].Id == id)
+                    if (app.lst_Cinema[h].Id == id)
                     {
-                        txtTitle.Text = app.lst_Cinema_comment[h].Title;
-                        name = app.lst_Cinema_comment[h].Title;
-                        for (int kz = 0; kz < app.lst_Cinema_comment[h].cinema_details.Count(); kz++)
+                        txtTitle.Text = app.lst_Cinema[h].Title;
+                        name = app.lst_Cinema[h].Title;
+                        for (int kz = 0; kz < app.lst_Cinema[h].cinema_details.Count(); kz++)
                         {
-                            obj_Tlist.Add(new Cinema.innercinema {Cine_nom = app.lst_Cinema_comment[h].cinema_details[kz].Cine_nom,
-                                     Cine_horaires = app.lst_Cinema_comment[h].cinema_details[kz].Cine_horaires ,
-                             Cinemaid = app.lst_Cinema_comment[h].cinema_details[kz].Cinemaid
+                            obj_Tlist.Add(new Cinema.innercinema {Cine_nom = app.lst_Cinema[h].cinema_details[kz].Cine_nom,
+                                     Cine_horaires = app.lst_Cinema[h].cinema_details[kz].Cine_horaires ,
+                             Cinemaid = app.lst_Cinema[h].cinema_details[kz].Cinemaid
                             });
                         }
                     }
