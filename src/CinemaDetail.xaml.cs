@@ -18,8 +18,8 @@ namespace DaltaVel
         /// </summary>
         string id = string.Empty;
         App app = Application.Current as App;
-        string synposis = string.Empty;
-        string tirle = string.Empty;
+        string synopsis = string.Empty;
+        string title = string.Empty;
         public CinemaDetail()
         {
             InitializeComponent();
@@ -43,11 +43,11 @@ namespace DaltaVel
                         txtDuration.Text = app.lst_Cinema[i].Category;
                         txtSynop.Text = app.lst_Cinema[i].Fulltext;
 
-                        BitmapImage imgg = new BitmapImage();
+                        BitmapImage bitmapImage = new BitmapImage();
                         // A null or relative AppImage throws here, which sends control to the
                         // catch below and leaves later fields unset.
-                        imgg.UriSource = new Uri(app.lst_Cinema[i].AppImage);
-                        img.Source = imgg;
+                        bitmapImage.UriSource = new Uri(app.lst_Cinema[i].AppImage);
+                        img.Source = bitmapImage;
 
                         txtDistri.Text = app.lst_Cinema[i].Distributeur;
                         txtDuration.Text = app.lst_Cinema[i].Duree;
@@ -55,8 +55,8 @@ namespace DaltaVel
                         txtTitle.Text = app.lst_Cinema[i].Title;
                         txtGenre.Text = app.lst_Cinema[i].Genres;
                         txtRea.Text = app.lst_Cinema[i].Realisateur;
-                        synposis = app.lst_Cinema[i].Fulltext;
-                        tirle = app.lst_Cinema[i].Title;
+                        synopsis = app.lst_Cinema[i].Fulltext;
+                        title = app.lst_Cinema[i].Title;
                     }
                 }
             }
@@ -97,8 +97,8 @@ namespace DaltaVel
             {
                 ShareLinkTask shareLinkTask = new ShareLinkTask();
                 shareLinkTask.LinkUri = new Uri("http://www.daltavel.example", UriKind.Absolute);
-                shareLinkTask.Title = tirle;
-                shareLinkTask.Message = synposis;
+                shareLinkTask.Title = title;
+                shareLinkTask.Message = synopsis;
                 shareLinkTask.Show();
             }
             catch (Exception q)

@@ -88,8 +88,8 @@ namespace DaltaVel
                 txtTile.Text = category;
                 DateTime datetimevalue = new DateTime();
                 datetimevalue = Convert.ToDateTime(date);
-                var newdate = "dd-MM-yyyy HH:mm:ss";
-                txtDate.Text = datetimevalue.ToString(newdate);
+                string format = "dd-MM-yyyy HH:mm:ss";
+                txtDate.Text = datetimevalue.ToString(format);
                 txtHeader.Text = title;
                 txtccount.Text = "(" + commentscount + ")";
                 txtThumbTitle.Text = thumbtitle;

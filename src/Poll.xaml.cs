@@ -52,7 +52,7 @@ namespace DaltaVel
         /// Posts the vote as form fields action=add_answer, poll_id and answer to polllink. The
         /// thanks message shows only when the request completes without error.
         /// </summary>
-        public void postforum()
+        public void PostVote()
         {
             var parameters = new Dictionary<string, object>();
             parameters.Add("action", "add_answer");
@@ -177,7 +177,7 @@ namespace DaltaVel
             }
             else
             {
-                postforum();
+                PostVote();
             }
         }
         private void btnResult_Click(object sender, RoutedEventArgs e)

@@ -10,7 +10,7 @@ namespace DaltaVel
     public partial class TTimings : PhoneApplicationPage
     {
         private string name = string.Empty;
-        private string holaries = string.Empty;
+        private string horaires = string.Empty;
         public TTimings()
         {
             InitializeComponent();
@@ -21,9 +21,9 @@ namespace DaltaVel
             try
             {
                 NavigationContext.QueryString.TryGetValue("name", out name);
-                NavigationContext.QueryString.TryGetValue("holaries", out holaries);
+                NavigationContext.QueryString.TryGetValue("horaires", out horaires);
                 txtTitle.Text = name;
-                webTheatres.NavigateToString("Horaires : <br><br><br><br>" + holaries);
+                webTheatres.NavigateToString("Horaires : <br><br><br><br>" + horaires);
             }
             catch (Exception ex)
             {

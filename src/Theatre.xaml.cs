@@ -59,7 +59,7 @@ namespace DaltaVel
                     return;
                 lstTheatres.SelectedItem = null;
 
-                NavigationService.Navigate(new Uri("/TTimings.xaml?name=" + Uri.EscapeDataString(name ?? string.Empty) + "&holaries=" + Uri.EscapeDataString(obj.Cine_horaires ?? string.Empty), UriKind.Relative));
+                NavigationService.Navigate(new Uri("/TTimings.xaml?name=" + Uri.EscapeDataString(name ?? string.Empty) + "&horaires=" + Uri.EscapeDataString(obj.Cine_horaires ?? string.Empty), UriKind.Relative));
             }
             catch (Exception ex)
             {

@@ -76,9 +76,9 @@ namespace DaltaVel
         {
             var parameters = new Dictionary<string, object>();
             parameters.Add("username",txtUserName.Text);
-            string mystring = Base64Encode(txtPasswor.Password);
+            string encodedPassword = Base64Encode(txtPasswor.Password);
             parameters.Add("email",txtEmail.Text);
-            parameters.Add("password",mystring);
+            parameters.Add("password",encodedPassword);
             var client = new WindowsPhonePostClient.PostClient(parameters);
             client.DownloadStringCompleted += (sender, e) =>
             {
@@ -125,9 +125,9 @@ namespace DaltaVel
         {
             var parameters = new Dictionary<string, object>();
             parameters.Add("login", txtUsernamePassword.Text);
-            string m = "k9" + txtPasswordPassword.Password;
-            string mystring = Base64Encode(m);
-            parameters.Add("password", mystring);
+            string password = "k9" + txtPasswordPassword.Password;
+            string encodedPassword = Base64Encode(password);
+            parameters.Add("password", encodedPassword);
            
            
             var client = new WindowsPhonePostClient.PostClient(parameters);

@@ -147,8 +147,8 @@ string plainText)
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic.Add("login", txtUsernamePassword.Text);
             string password = "a5" + txtPasswordPassword.Password;
-            string encriptedpassowrd = Base64Encode(password);
-            dic.Add("password", encriptedpassowrd);
+            string encodedPassword = Base64Encode(password);
+            dic.Add("password", encodedPassword);
 
             PostClient client = new PostClient(dic);
             client.DownloadStringCompleted += delegate(object sender, DownloadStringCompletedEventArgs e)
@@ -341,9 +341,9 @@ string plainText)
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("username", txtUserName.Text);
                 string password = txtPasswor.Password;
-                string encriptedpassowrd = Base64Encode(password);
+                string encodedPassword = Base64Encode(password);
                 dic.Add("email", txtEmail.Text);
-                dic.Add("password", encriptedpassowrd);
+                dic.Add("password", encodedPassword);
 
                 PostClient client = new PostClient(dic);
                 client.DownloadStringCompleted += delegate(object sender, DownloadStringCompletedEventArgs e)

@@ -186,7 +186,7 @@ namespace DaltaVel
 
         }
 
-        #region recitedn cancel regieter
+        #region cancel register
         private void btnCamcelRegister_Click(object sender, RoutedEventArgs e)
         {
             popRigister.IsOpen = false;
