@@ -20,7 +20,7 @@ namespace DaltaVel
         /// <summary>
         /// Shared settings store; keys added here persist across launches once Save is called.
         /// </summary>
-        public static readonly IsolatedStorageSettings appSettingsGuid = IsolatedStorageSettings.ApplicationSettings;
+        public static readonly IsolatedStorageSettings appSettings = IsolatedStorageSettings.ApplicationSettings;
         public static PhoneApplicationFrame RootFrame { get; private set; }
         /// <summary>
         /// Filled elsewhere; CinemaDetail looks up films here by Id, so an empty list leaves the
@@ -81,15 +81,15 @@ public App()
             {
                 // Seeds default values only when the key is absent, so values already stored
                 // survive later launches.
-                if (!App.appSettingsGuid.Contains("accoutid"))
+                if (!App.appSettings.Contains("accoutid"))
                 {
-                    App.appSettingsGuid.Add("accoutid", "test");
-                    App.appSettingsGuid.Save();
+                    App.appSettings.Add("accoutid", "test");
+                    App.appSettings.Save();
                 }
-                if (!App.appSettingsGuid.Contains("username"))
+                if (!App.appSettings.Contains("username"))
                 {
-                    App.appSettingsGuid.Add("username", "testuser");
-                    App.appSettingsGuid.Save();
+                    App.appSettings.Add("username", "testuser");
+                    App.appSettings.Save();
                 }
 
                 //Load and parse stored file

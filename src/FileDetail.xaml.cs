@@ -139,16 +139,16 @@ namespace DaltaVel
             {
                 
                     this.ApplicationBar.IsVisible = false;
-                    App.appSettingsGuid["accoutid"] = "test";
-                    App.appSettingsGuid.Save();
+                    App.appSettings["accoutid"] = "test";
+                    App.appSettings.Save();
                 
             }
             catch (Exception es)
             {
                
                 this.ApplicationBar.IsVisible = false;
-                App.appSettingsGuid["accoutid"] = "test";
-                App.appSettingsGuid.Save();
+                App.appSettings["accoutid"] = "test";
+                App.appSettings.Save();
                 es.Message.ToString();
             }
         

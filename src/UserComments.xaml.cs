@@ -59,7 +59,7 @@ namespace DaltaVel
                 list2.Reverse();
                 lstForum.ItemsSource = list2;
                                 
-                if (App.appSettingsGuid["accoutid"].ToString() != "test")
+                if (App.appSettings["accoutid"].ToString() != "test")
                 {
                     btnLogout.Visibility = System.Windows.Visibility.Visible;
                 }
@@ -100,8 +100,8 @@ namespace DaltaVel
                     {
                         popAlert.IsOpen = true;
                         popRigister.IsOpen = false;
-                        App.appSettingsGuid["accoutid"] = result.ToString();
-                        App.appSettingsGuid.Save();
+                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings.Save();
                         txtUserComments.Text = "";
 
                         btnLogout.Visibility = System.Windows.Visibility.Visible;
@@ -140,8 +140,8 @@ namespace DaltaVel
                     
                     if (result != "ko")
                     {
-                        App.appSettingsGuid["accoutid"] = result.ToString();
-                        App.appSettingsGuid.Save();
+                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings.Save();
                         
                         popLogin.IsOpen = false;
                         popNickName.IsOpen = true;
@@ -168,27 +168,27 @@ namespace DaltaVel
         public void postforum()
         {
             
-            if (App.appSettingsGuid["accoutid"].ToString() != "test")
+            if (App.appSettings["accoutid"].ToString() != "test")
             {
                 var parameters = new Dictionary<string, object>();
                 parameters.Add("action", "add_comment");
                 parameters.Add("id", id);
                 parameters.Add("type", "article");
-                if (App.appSettingsGuid["username"].ToString() != "testuser")
+                if (App.appSettings["username"].ToString() != "testuser")
                 {
-                    parameters.Add("name", App.appSettingsGuid["username"].ToString());
+                    parameters.Add("name", App.appSettings["username"].ToString());
                 }
                 else
                 {
                     parameters.Add("name", txtNickName.Text);
                 }
-                if (App.appSettingsGuid["accoutid"].ToString() == "test")
+                if (App.appSettings["accoutid"].ToString() == "test")
                 {
                     parameters.Add("account_id", "");
                 }
                 else
                 {
-                    parameters.Add("account_id", App.appSettingsGuid["accoutid"]);
+                    parameters.Add("account_id", App.appSettings["accoutid"]);
                 }
                 parameters.Add("text", txtUserComments.Text);
                 var client = new WindowsPhonePostClient.PostClient(parameters);
@@ -227,13 +227,13 @@ namespace DaltaVel
                 parameters.Add("id", id);
                 parameters.Add("type", "article");
                 parameters.Add("name", txtNickName.Text);
-                if (App.appSettingsGuid["accoutid"].ToString() == "test")
+                if (App.appSettings["accoutid"].ToString() == "test")
                 {
                     parameters.Add("account_id", "");
                 }
                 else
                 {
-                    parameters.Add("account_id", App.appSettingsGuid["accoutid"]);
+                    parameters.Add("account_id", App.appSettings["accoutid"]);
                 }
                 parameters.Add("text", txtUserComments.Text);
                 var client = new WindowsPhonePostClient.PostClient(parameters);
@@ -300,15 +300,15 @@ namespace DaltaVel
             try
             {
                 this.ApplicationBar.IsVisible = false;
-                App.appSettingsGuid["accoutid"] = "test";
-                App.appSettingsGuid.Save();
+                App.appSettings["accoutid"] = "test";
+                App.appSettings.Save();
             }
             catch (Exception ex)
             {
                 this.ApplicationBar.IsVisible = false;
 
-                App.appSettingsGuid["accoutid"] = "test";
-                App.appSettingsGuid.Save();
+                App.appSettings["accoutid"] = "test";
+                App.appSettings.Save();
                 ex.Message.ToString();
 
 
@@ -345,7 +345,7 @@ namespace DaltaVel
 
         private void btnSubmit_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            if (App.appSettingsGuid["accoutid"].ToString() != "test")
+            if (App.appSettings["accoutid"].ToString() != "test")
             {
                 postforum();
             }
@@ -389,8 +389,8 @@ namespace DaltaVel
 
         private void btnLogout_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            App.appSettingsGuid["accoutid"] = "test";
-            App.appSettingsGuid.Save();
+            App.appSettings["accoutid"] = "test";
+            App.appSettings.Save();
             poplogout.IsOpen = true;
             btnLogout.Visibility = System.Windows.Visibility.Collapsed;
         }

@@ -36,7 +36,7 @@ namespace DaltaVel
 
         void btnSubmit_Click(object sender, RoutedEventArgs e)
         {
-            if(App.appSettingsGuid["accoutid"].ToString() != "test")
+            if(App.appSettings["accoutid"].ToString() != "test")
             {
                 postforum();
             }
@@ -98,7 +98,7 @@ namespace DaltaVel
                 newComments.Reverse();
                 lstForum.ItemsSource = newComments;
 
-                if (App.appSettingsGuid["accoutid"].ToString() != "test")
+                if (App.appSettings["accoutid"].ToString() != "test")
                 {
                     btnLogout.Visibility = Visibility.Visible;
                 }
@@ -159,14 +159,14 @@ string plainText)
                     string result = e.Result;
                     if (result != "ko")
                     {
-                        App.appSettingsGuid["accoutid"] = result.ToString();
-                        App.appSettingsGuid.Save();
+                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings.Save();
                         popLogin.IsOpen = false;
                         popNickName.IsOpen = true;
                         popSubmit.IsOpen = false;
                         btnLogout.Visibility = Visibility.Visible;
-                        App.appSettingsGuid["username"] = result.ToString();
-                        App.appSettingsGuid.Save();
+                        App.appSettings["username"] = result.ToString();
+                        App.appSettings.Save();
                         postforum();
                     }
                     else
@@ -187,27 +187,27 @@ string plainText)
         public void postforum()
         {
 
-            if (App.appSettingsGuid["accoutid"].ToString() != "test")
+            if (App.appSettings["accoutid"].ToString() != "test")
             {
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("action", "add_comment");
                 dic.Add("id", id);
                 dic.Add("type", "article");
-                if (App.appSettingsGuid["username"].ToString() != "testuser")
+                if (App.appSettings["username"].ToString() != "testuser")
                 {
-                    dic.Add("name", App.appSettingsGuid["username"].ToString());
+                    dic.Add("name", App.appSettings["username"].ToString());
                 }
                 else
                 {
                    dic.Add("name", txtNickName.Text);
                 }
-                if (App.appSettingsGuid["accoutid"].ToString() == "test")
+                if (App.appSettings["accoutid"].ToString() == "test")
                 {
                     dic.Add("account_id", string.Empty);
                 }
                 else
                 {
-                    dic.Add("account_id", App.appSettingsGuid["accoutid"].ToString());
+                    dic.Add("account_id", App.appSettings["accoutid"].ToString());
                 }
                 dic.Add("text", txtComment.Text);
                 var client = new PostClient(dic);
@@ -246,13 +246,13 @@ string plainText)
                 dic.Add("id", id);
                 dic.Add("type", "article");
                 dic.Add("name", txtNickName.Text);
-                if (App.appSettingsGuid["accoutid"].ToString() == "test")
+                if (App.appSettings["accoutid"].ToString() == "test")
                 {
                     dic.Add("account_id", string.Empty);
                 }
                 else
                 {
-                    dic.Add("account_id", App.appSettingsGuid["accoutid"]);
+                    dic.Add("account_id", App.appSettings["accoutid"]);
                 }
                 dic.Add("text", txtComment.Text);
                 var client = new PostClient(dic);
@@ -299,14 +299,14 @@ string plainText)
             try
             {
                 ApplicationBar.IsVisible = false;
-                App.appSettingsGuid["accoutid"] = "test";
-                App.appSettingsGuid.Save();
+                App.appSettings["accoutid"] = "test";
+                App.appSettings.Save();
             }
             catch (Exception ai)
             {
                 ApplicationBar.IsVisible = false;
-                App.appSettingsGuid["accoutid"] = "test";
-                App.appSettingsGuid.Save();
+                App.appSettings["accoutid"] = "test";
+                App.appSettings.Save();
                 ai.Message.ToString();
             }
         }
@@ -366,10 +366,10 @@ string plainText)
 
                         else
                         {
-                            App.appSettingsGuid["accoutid"] = result.ToString();
-                            App.appSettingsGuid.Save();
-                            App.appSettingsGuid["username"] = result.ToString();
-                            App.appSettingsGuid.Save();
+                            App.appSettings["accoutid"] = result.ToString();
+                            App.appSettings.Save();
+                            App.appSettings["username"] = result.ToString();
+                            App.appSettings.Save();
                             btnCamcelRegister.Click += btnCamcelRegister_Click;
                             popRigister.Visibility = Visibility.Collapsed;
                             popNickName.IsOpen = false;
@@ -443,8 +443,8 @@ string plainText)
         void btnLogout_Click(object sender, RoutedEventArgs e)
         {
            
-            App.appSettingsGuid["accoutid"] = "test";
-            App.appSettingsGuid.Save();
+            App.appSettings["accoutid"] = "test";
+            App.appSettings.Save();
             poplogout.IsOpen = true;
             btnLogout.Visibility = Visibility.Collapsed;
 

@@ -26,7 +26,7 @@ namespace DaltaVel
 
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
         {
-            if (App.appSettingsGuid["accoutid"].ToString() != "test")
+            if (App.appSettings["accoutid"].ToString() != "test")
             {
                 btnLogout.Visibility = System.Windows.Visibility.Visible;
             }
@@ -74,8 +74,8 @@ namespace DaltaVel
                     
                     if (accountid != "ko")
                     {
-                        App.appSettingsGuid["accoutid"] = accountid.ToString();
-                        App.appSettingsGuid.Save();
+                        App.appSettings["accoutid"] = accountid.ToString();
+                        App.appSettings.Save();
                         popLogin.IsOpen = false;
                         popNickName.IsOpen = false;
                         popSubmit.IsOpen = false;
@@ -99,11 +99,11 @@ namespace DaltaVel
         #region invok post forum
         public void postforums()
         {
-            if (App.appSettingsGuid["accoutid"].ToString() != "test")
+            if (App.appSettings["accoutid"].ToString() != "test")
             {
                 Dictionary<string, object> postParameters = new Dictionary<string, object>();
                 postParameters.Add("name", txtNickName.Text);
-                postParameters.Add("account_id", App.appSettingsGuid["accoutid"].ToString());
+                postParameters.Add("account_id", App.appSettings["accoutid"].ToString());
                 postParameters.Add("title", txtTitle.Text);
                 postParameters.Add("content", txtSubject.Text);
                 WindowsPhonePostClient.PostClient request = new WindowsPhonePostClient.PostClient(postParameters);
@@ -130,7 +130,7 @@ namespace DaltaVel
 
                 Dictionary<string, object> postParameters = new Dictionary<string, object>();
                 postParameters.Add("name", txtNickName.Text);
-                postParameters.Add("account_id", App.appSettingsGuid["accoutid"].ToString());
+                postParameters.Add("account_id", App.appSettings["accoutid"].ToString());
                 postParameters.Add("title", txtTitle.Text);
                 postParameters.Add("content", txtSubject.Text);
                 WindowsPhonePostClient.PostClient request = new WindowsPhonePostClient.PostClient(postParameters);
@@ -225,7 +225,7 @@ namespace DaltaVel
                 blank.IsOpen = true;
             else
             {
-                if (App.appSettingsGuid["accoutid"].ToString() == "test")
+                if (App.appSettings["accoutid"].ToString() == "test")
                     popNickName.IsOpen = true;
                 else
                     postforums();
@@ -258,8 +258,8 @@ namespace DaltaVel
                     {
                         popRigister.IsOpen = false;
                         popAlert.IsOpen = true;
-                        App.appSettingsGuid["accoutid"] = result.ToString();
-                        App.appSettingsGuid.Save();
+                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings.Save();
 
                     }
                 }
@@ -292,8 +292,8 @@ namespace DaltaVel
         }
         private void popafterlogout_Click(object sender, RoutedEventArgs e)
         {
-            App.appSettingsGuid["accoutid"] = "test";
-            App.appSettingsGuid.Save();
+            App.appSettings["accoutid"] = "test";
+            App.appSettings.Save();
             poplogout.IsOpen = false;
             btnLogout.Visibility = System.Windows.Visibility.Collapsed;
         }
@@ -306,8 +306,8 @@ namespace DaltaVel
         private void btnLogout_Click(object sender, RoutedEventArgs e)
         {
             btnLogout.Visibility = System.Windows.Visibility.Collapsed;
-            App.appSettingsGuid["accoutid"] = "test";
-            App.appSettingsGuid.Save();
+            App.appSettings["accoutid"] = "test";
+            App.appSettings.Save();
             poplogout.IsOpen = true;
         }
         #endregion

@@ -35,7 +35,7 @@ namespace DaltaVel.Tests
             IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
             foreach (string file in store.GetFileNames())
                 store.DeleteFile(file);
-            App.appSettingsGuid.Clear();
+            App.appSettings.Clear();
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
             string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";

@@ -41,7 +41,7 @@ namespace DaltaVel.Tests
                 string sent = phone.Show();
                 Assert.Contains("[popup popSecond]", sent);
                 Assert.Contains("btnLogout: [Déconnexion]", sent);
-                Assert.Equal("5", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("5", App.appSettings["accoutid"]);
 
                 phone.Do("click btnCloseSecond", "back", "wait 500", "select lstHome 0", "tap Commentaires");
                 Assert.Contains("[0] Alice", phone.Show());
@@ -60,20 +60,20 @@ namespace DaltaVel.Tests
                 string registered = phone.Show();
                 Assert.Contains("[popup popAlert]", registered);
                 Assert.Contains("btnLogout: [Déconnexion]", registered);
-                Assert.Equal("6", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("6", App.appSettings["accoutid"]);
 
                 phone.Do("click popafterregistration", "type txtComment Deux", "click Envoyer", "wait 500");
                 Assert.Contains("[popup popSecond]", phone.Show());
 
                 phone.Do("click Déconnexion");
                 Assert.Contains("[popup poplogout]", phone.Show());
-                Assert.Equal("test", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("test", App.appSettings["accoutid"]);
 
                 phone.Do("click BtnLogoutNew", "back", "tap Commentaires", "type txtComment Trois",
                     "click Envoyer", "type txtNickName Zoé", "click Valider", "wait 500", "click Se connecter",
                     "type txtPasswordPassword motdepasse", "click Connexion", "wait 500");
                 Assert.Contains("[popup popSecond]", phone.Show());
-                Assert.Equal("6", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("6", App.appSettings["accoutid"]);
             }
         }
 
@@ -95,7 +95,7 @@ namespace DaltaVel.Tests
 
                 phone.Do("click Se connecter", "type txtUsernamePassword Alice", "type txtPasswordPassword faux", "click Connexion", "wait 500");
                 Assert.Contains("[popup popLoginFailed]", phone.Show());
-                Assert.Equal("test", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("test", App.appSettings["accoutid"]);
 
                 phone.Do("click btnFermerloginfailed", "click Envoyer");
                 Assert.Contains("[popup popNickName]", phone.Show());
@@ -135,7 +135,7 @@ namespace DaltaVel.Tests
 
                 phone.Do("click Envoyer", "wait 500", "click Déconnexion");
                 Assert.Contains("[popup poplogout]", phone.Show());
-                Assert.Equal("test", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("test", App.appSettings["accoutid"]);
 
                 phone.Do("click Fermer", "back", "wait 500", "select lstForum 0", "click Article");
                 string article = phone.Show();
@@ -163,7 +163,7 @@ namespace DaltaVel.Tests
 
                 phone.Do("click Créer un compte", "type txtEmail zoe@test.info", "type txtPasswor pw", "click S'inscrire", "wait 500");
                 Assert.Contains("[popup popAlert]", phone.Show());
-                Assert.Equal("6", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("6", App.appSettings["accoutid"]);
 
                 phone.Do("back", "back", "wait 500");
                 Assert.Contains("[0] Sans texte", phone.Show());

@@ -13,13 +13,13 @@ namespace DaltaVel.Tests
             using (var phone = new Phone())
             {
                 phone.Launch();
-                Assert.Equal("test", App.appSettingsGuid["accoutid"]);
-                Assert.Equal("testuser", App.appSettingsGuid["username"]);
-                App.appSettingsGuid["accoutid"] = "7";
-                App.appSettingsGuid.Save();
+                Assert.Equal("test", App.appSettings["accoutid"]);
+                Assert.Equal("testuser", App.appSettings["username"]);
+                App.appSettings["accoutid"] = "7";
+                App.appSettings.Save();
 
                 phone.Launch();
-                Assert.Equal("7", App.appSettingsGuid["accoutid"]);
+                Assert.Equal("7", App.appSettings["accoutid"]);
             }
         }
 
