@@ -39,13 +39,13 @@ namespace DaltaVel
 
             
 
-                NavigationContext.QueryString.TryGetValue("title", out title).ToString();
-                NavigationContext.QueryString.TryGetValue("header", out header).ToString();
-                NavigationContext.QueryString.TryGetValue("imageurl", out imageurl).ToString();
-                NavigationContext.QueryString.TryGetValue("category", out category).ToString();
-                NavigationContext.QueryString.TryGetValue("date", out date).ToString();
-                NavigationContext.QueryString.TryGetValue("commentscount", out commentscount).ToString();
-                NavigationContext.QueryString.TryGetValue("id", out id).ToString();
+                NavigationContext.QueryString.TryGetValue("title", out title);
+                NavigationContext.QueryString.TryGetValue("header", out header);
+                NavigationContext.QueryString.TryGetValue("imageurl", out imageurl);
+                NavigationContext.QueryString.TryGetValue("category", out category);
+                NavigationContext.QueryString.TryGetValue("date", out date);
+                NavigationContext.QueryString.TryGetValue("commentscount", out commentscount);
+                NavigationContext.QueryString.TryGetValue("id", out id);
 
                 if (id == null)
                 {
@@ -69,7 +69,7 @@ namespace DaltaVel
                     }
                 }
 
-                NavigationContext.QueryString.TryGetValue("thumb", out thumbtitle).ToString();
+                NavigationContext.QueryString.TryGetValue("thumb", out thumbtitle);
 
                 if (thumbtitle == null)
                 {
@@ -86,8 +86,7 @@ namespace DaltaVel
                 bitmapImage.UriSource = new Uri(imageurl);
                 img.Source = bitmapImage;
                 txtTile.Text = category;
-                DateTime datetimevalue = new DateTime();
-                datetimevalue = Convert.ToDateTime(date);
+                DateTime datetimevalue = Convert.ToDateTime(date);
                 string format = "dd-MM-yyyy HH:mm:ss";
                 txtDate.Text = datetimevalue.ToString(format);
                 txtHeader.Text = title;

@@ -79,16 +79,14 @@ namespace DaltaVel
         {
             try
             {
-                this.NavigationContext.QueryString.TryGetValue("title", out this.title).ToString();
-                this.NavigationContext.QueryString.TryGetValue("header", out this.header).ToString();
-                this.NavigationContext.QueryString.TryGetValue("imageurl", out this.imageurl).ToString();
-                this.NavigationContext.QueryString.TryGetValue("category", out this.category).ToString();
-                this.NavigationContext.QueryString.TryGetValue("date", out this.date).ToString();
-                this.NavigationContext.QueryString.TryGetValue("commentscount", out this.commentscount).ToString();
-                // This is the only key read without the trailing ToString call; the call on the
-                // others only discards the bool result.
+                this.NavigationContext.QueryString.TryGetValue("title", out this.title);
+                this.NavigationContext.QueryString.TryGetValue("header", out this.header);
+                this.NavigationContext.QueryString.TryGetValue("imageurl", out this.imageurl);
+                this.NavigationContext.QueryString.TryGetValue("category", out this.category);
+                this.NavigationContext.QueryString.TryGetValue("date", out this.date);
+                this.NavigationContext.QueryString.TryGetValue("commentscount", out this.commentscount);
                 this.NavigationContext.QueryString.TryGetValue("thumbtitle", out this.thumbtitle);
-                this.NavigationContext.QueryString.TryGetValue("id", out this.id).ToString();
+                this.NavigationContext.QueryString.TryGetValue("id", out this.id);
                 // A missing or relative image address throws here, before the category, date,
                 // title and text are set.
                 img.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(this.imageurl));
@@ -99,13 +97,11 @@ namespace DaltaVel
                 // passes this check and Convert.ToDateTime turns null into DateTime.MinValue.
                 if (this.date != "")
                 {
-                    System.DateTime date;
-                    date = new System.DateTime();
                     
                     
                         // Parsing uses the device culture, so a date string in another culture's
                         // order can throw or swap day and month.
-                        date = System.Convert.ToDateTime(this.date);
+                        System.DateTime date = System.Convert.ToDateTime(this.date);
                         // For example 2014-03-05 14:07:09 is shown as 05-03-2014 14:07:09.
                         string format = "dd-MM-yyyy HH:mm:ss";
                         this.txtDate.Text = date.ToString(format);

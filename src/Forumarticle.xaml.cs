@@ -42,7 +42,7 @@ namespace DaltaVel
         {
             try
             {
-                this.NavigationContext.QueryString.TryGetValue("id", out this.id).ToString();
+                this.NavigationContext.QueryString.TryGetValue("id", out this.id);
                 // The loop has no break, so if ids repeat, the last matching entry wins.
                 for (int i = 0; i < app.lst_Forum.Count(); i++)
                 {
@@ -60,12 +60,10 @@ namespace DaltaVel
                       // A missing or relative AppImage throws here and stops the date from being
                       // set; the earlier text fields stay filled.
                       this.img.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(app.lst_Forum[i].AppImage));
-                          System.DateTime date;
-                          date = new System.DateTime();
                           
                               // Fulldate is parsed with the device culture and shown as dd-MM-yyyy
                               // HH:mm:ss, for example 05-03-2014 14:07:09.
-                              date = System.Convert.ToDateTime((app.lst_Forum[i].Fulldate).ToString());
+                              System.DateTime date = System.Convert.ToDateTime((app.lst_Forum[i].Fulldate).ToString());
                               string format = "dd-MM-yyyy HH:mm:ss";
                               this.txtDate.Text = date.ToString(format);
 

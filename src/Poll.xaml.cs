@@ -43,7 +43,7 @@ namespace DaltaVel
             }
             catch (Exception ex)
             {
-                 string error = ex.Message.ToString();
+                 ex.Message.ToString();
             }
 
         }
@@ -64,7 +64,6 @@ namespace DaltaVel
             {
                 if (e.Error == null)
                 {
-                    var result = e.Result;
                     MessageBox.Show("Merci de votre participation au sondage.", "Choix validé !", MessageBoxButton.OK);
                 }                
             };
@@ -81,7 +80,7 @@ namespace DaltaVel
         {
             try
             {
-                string response = e.Result.ToString();
+                string response = e.Result;
 
                 XDocument xmlfeed = XDocument.Parse(response);
 
@@ -141,7 +140,7 @@ namespace DaltaVel
                     MessageBox.Show("Internet Not Availabe", "DaltaVel", MessageBoxButton.OK);
                 }
             
-                string error = ex.Message.ToString();
+                ex.Message.ToString();
             }
         }
 

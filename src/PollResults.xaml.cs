@@ -34,7 +34,7 @@ namespace DaltaVel
             }
             catch (Exception ex)
             {
-                string error = ex.Message.ToString();
+                ex.Message.ToString();
             }
         }
         /// <summary>
@@ -47,7 +47,7 @@ namespace DaltaVel
             {
 
 
-                string response = e.Result.ToString();
+                string response = e.Result;
 
                 XDocument xmlfeed = XDocument.Parse(response);
 
@@ -94,7 +94,7 @@ namespace DaltaVel
             }
             catch (Exception ex)
             {
-                string error = ex.Message.ToString();
+                ex.Message.ToString();
 
                 // The no-connection message is shown only when the network is down. Parse or
                 // format errors leave the page unfilled without a message.

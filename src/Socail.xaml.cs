@@ -71,7 +71,7 @@ namespace DaltaVel
             }
             catch (Exception ex)
             {
-                string x = ex.Message.ToString();
+                ex.Message.ToString();
             }
         }
 
@@ -87,7 +87,7 @@ namespace DaltaVel
             }
             catch (Exception ex)
             {
-                string x = ex.Message.ToString();
+                ex.Message.ToString();
             }
         }
 

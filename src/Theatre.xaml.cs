@@ -53,8 +53,7 @@ namespace DaltaVel
         {
             try
             {
-                Cinema.innercinema obj = new Cinema.innercinema();
-                obj = lstTheatres.SelectedItem as Cinema.innercinema;
+                Cinema.innercinema obj = lstTheatres.SelectedItem as Cinema.innercinema;
                 if (obj == null)
                     return;
                 lstTheatres.SelectedItem = null;

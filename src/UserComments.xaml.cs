@@ -54,10 +54,9 @@ namespace DaltaVel
                         }
                     }
                 }
-                List<Cinema.ForumComments> list2 = list.ToList();
 
-                list2.Reverse();
-                lstForum.ItemsSource = list2;
+                list.Reverse();
+                lstForum.ItemsSource = list;
                                 
                 if (App.appSettings["accoutid"].ToString() != "test")
                 {
@@ -100,7 +99,7 @@ namespace DaltaVel
                     {
                         popAlert.IsOpen = true;
                         popRigister.IsOpen = false;
-                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings["accoutid"] = result;
                         App.appSettings.Save();
                         txtUserComments.Text = "";
 
@@ -140,7 +139,7 @@ namespace DaltaVel
                     
                     if (result != "ko")
                     {
-                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings["accoutid"] = result;
                         App.appSettings.Save();
                         
                         popLogin.IsOpen = false;

@@ -159,13 +159,13 @@ string plainText)
                     string result = e.Result;
                     if (result != "ko")
                     {
-                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings["accoutid"] = result;
                         App.appSettings.Save();
                         popLogin.IsOpen = false;
                         popNickName.IsOpen = true;
                         popSubmit.IsOpen = false;
                         btnLogout.Visibility = Visibility.Visible;
-                        App.appSettings["username"] = result.ToString();
+                        App.appSettings["username"] = result;
                         App.appSettings.Save();
                         postforum();
                     }
@@ -366,9 +366,9 @@ string plainText)
 
                         else
                         {
-                            App.appSettings["accoutid"] = result.ToString();
+                            App.appSettings["accoutid"] = result;
                             App.appSettings.Save();
-                            App.appSettings["username"] = result.ToString();
+                            App.appSettings["username"] = result;
                             App.appSettings.Save();
                             btnCamcelRegister.Click += btnCamcelRegister_Click;
                             popRigister.Visibility = Visibility.Collapsed;

@@ -74,7 +74,7 @@ namespace DaltaVel
                     
                     if (accountid != "ko")
                     {
-                        App.appSettings["accoutid"] = accountid.ToString();
+                        App.appSettings["accoutid"] = accountid;
                         App.appSettings.Save();
                         popLogin.IsOpen = false;
                         popNickName.IsOpen = false;
@@ -111,7 +111,6 @@ namespace DaltaVel
                 {
                     if (e.Error == null)
                     {
-                        string result = e.Result;
                         
                         
                         popSecondsss.IsOpen = true;
@@ -258,7 +257,7 @@ namespace DaltaVel
                     {
                         popRigister.IsOpen = false;
                         popAlert.IsOpen = true;
-                        App.appSettings["accoutid"] = result.ToString();
+                        App.appSettings["accoutid"] = result;
                         App.appSettings.Save();
 
                     }
